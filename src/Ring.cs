@@ -1,0 +1,80 @@
+using UnityEngine;
+using System.Collections;
+
+public abstract class Ring : MonoBehaviour 
+{
+	private ObjectPooler ringTextPool;
+	private GameObject ringText;
+	private bool growText;
+
+	private float originalTimeScale;
+	private float slowTimeScale;
+	private float originalFixedDelta;
+	private float slowFixedDelta;
+
+	void Awake()
+	{
+		// Stores the time settings current at Awake so StopSlowDown can put them back.
+		originalTimeScale = Time.timeScale;
+		originalFixedDelta = Time.fixedDeltaTime;
+		// Slows time to a quarter and shrinks fixedDeltaTime alike, so physics steps stay the same
+		// in real time.
+		slowTimeScale = originalTimeScale/4;
+		slowFixedDelta = originalFixedDelta/4;
+		ringTextPool = GameObject.FindGameObjectWithTag("RingTextPool").GetComponent<ObjectPooler>();
+	}
+
+	/// <summary>
+	/// Fires on any 2D trigger contact; RingEffect assumes the other object has a Bird component.
+	/// </summary>
+	void OnTriggerEnter2D(Collider2D other)
+	{
+		RingText();
+		RingEffect(other.gameObject);
+	}
+
+	void RingText()
+	{
+		ringText = ringTextPool.GetPooledObject();
+		ringText.transform.position = new Vector3(transform.position.x, transform.position.y-5);
+		ringText.transform.localScale = Vector3.one * 8;
+		ringText.GetComponent<SpriteRenderer>().color = GetComponentInChildren<SpriteRenderer>().color;
+		ringText.SetActive(true);
+		StartCoroutine("GrowRingText");
+
+		// The text grows by 0.2 scale each frame for half a second and is then hidden.
+		Invoke("StopRingText",0.5f);
+	}
+
+	void SlowDown()
+	{
+		Time.timeScale = slowTimeScale;
+		Time.fixedDeltaTime = slowFixedDelta;
+		Invoke("StopSlowDown", 0.1f);
+	}
+
+	protected abstract void RingEffect(GameObject bird);
+
+	IEnumerator GrowRingText()
+	{
+		growText = true;
+
+		while(growText)
+		{
+			ringText.transform.localScale = new Vector3(ringText.transform.localScale.x + 0.2f, ringText.transform.localScale.y + 0.2f);
+			yield return null;
+		}
+	}
+
+	void StopRingText()
+	{
+		growText = false;
+		ringText.SetActive(false);
+	}	
+
+	void StopSlowDown()
+	{
+		Time.timeScale = originalTimeScale;
+		Time.fixedDeltaTime = originalFixedDelta;
+	}
+}
