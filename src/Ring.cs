@@ -30,6 +30,7 @@ public abstract class Ring : MonoBehaviour
 	void OnTriggerEnter2D(Collider2D other)
 	{
 		RingText();
+		SlowDown();
 		RingEffect(other.gameObject);
 	}
 
