@@ -54,14 +54,14 @@ public class Bird : MonoBehaviour
 	{
 		// SlowDown one second later pushes back with speedBoostAmount-1, so one unit of the boost
 		// remains.
-		rigidbody2D.AddForce((direction) * speedBoostAmount, ForceMode.Impulse);
+		rigidbody2D.AddForce((direction) * speedBoostAmount, ForceMode2D.Impulse);
 		speedBoostDir = direction;
 		Invoke("SlowDown",1);
 	}
 
 	void SlowDown()
 	{
-		rigidbody2D.AddForce((speedBoostDir) * (speedBoostAmount-1) * -1.0f, ForceMode.Impulse);
+		rigidbody2D.AddForce((speedBoostDir) * (speedBoostAmount-1) * -1.0f, ForceMode2D.Impulse);
 	}
 		
 	public void EnableJetpack()
@@ -106,7 +106,7 @@ public class Bird : MonoBehaviour
 
 		jetPack.rigidbody2D.velocity = rigidbody2D.velocity;
 		jetPack.rigidbody2D.angularVelocity = 2000;
-		jetPack.rigidbody2D.AddForce(new Vector2(-0.15f,-0.1f), ForceMode.Impulse);
+		jetPack.rigidbody2D.AddForce(new Vector2(-0.15f,-0.1f), ForceMode2D.Impulse);
 
 		Invoke("DisableJetpack", 2);
 	}
@@ -131,7 +131,7 @@ public class Bird : MonoBehaviour
 				if(RocketFuel>0)
 				{
 					rocketFuelMeter.GetComponent<RocketMeter>().SetFuelMeter(RocketFuel);
-					rigidbody2D.AddForce(Vector2.up * 50, ForceMode.Force);
+					rigidbody2D.AddForce(Vector2.up * 50, ForceMode2D.Force);
 					jetPack.transform.GetChild(0).gameObject.SetActive(true);
 					// One unit per frame held, so 300 fuel lasts 300 frames of thrust.
 					RocketFuel--;

@@ -7,16 +7,20 @@ public abstract class Ring : MonoBehaviour
 	private GameObject ringText;
 	private bool growText;
 
-	private float originalTimeScale;
+	private static float originalTimeScale;
 	private float slowTimeScale;
-	private float originalFixedDelta;
+	private static float originalFixedDelta;
 	private float slowFixedDelta;
 
 	void Awake()
 	{
-		// Stores the time settings current at Awake so StopSlowDown can put them back.
-		originalTimeScale = Time.timeScale;
-		originalFixedDelta = Time.fixedDeltaTime;
+		// The first ring to wake stores the time settings, so StopSlowDown puts back the normal ones
+		// even for a ring that wakes during another's slowdown.
+		if(originalTimeScale == 0)
+		{
+			originalTimeScale = Time.timeScale;
+			originalFixedDelta = Time.fixedDeltaTime;
+		}
 		// Slows time to a quarter and shrinks fixedDeltaTime alike, so physics steps stay the same
 		// in real time.
 		slowTimeScale = originalTimeScale/4;
@@ -36,6 +40,13 @@ public abstract class Ring : MonoBehaviour
 
 	void RingText()
 	{
+		// A ring passed again while its text still shows hides that text before it shows a new one.
+		if(growText)
+		{
+			CancelInvoke("StopRingText");
+			StopCoroutine("GrowRingText");
+			StopRingText();
+		}
 		ringText = ringTextPool.GetPooledObject();
 		ringText.transform.position = new Vector3(transform.position.x, transform.position.y-5);
 		ringText.transform.localScale = Vector3.one * 8;

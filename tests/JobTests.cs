@@ -134,6 +134,7 @@ public class JobTests
 		GameObject text = Pooled("RingTextPool")[0];
 		Assert.True(text.activeSelf && text.transform.localScale.x > 8);
 		Assert.Equal(ring.transform.GetChild(0).GetComponent<SpriteRenderer>().color, text.GetComponent<SpriteRenderer>().color);
+		PutRing("SRingPool");
 		Play("press Fire1 100");
 		Assert.Equal(1, Time.timeScale);
 		Assert.InRange(Velocity.x, speed, speed + 2);
@@ -142,9 +143,15 @@ public class JobTests
 		PutRing("FRingPool");
 		Play("press Fire1 1");
 		Assert.Equal(fuel + 99, bird.RocketFuel);
-		PutRing("SRingPool");
+		Play("wait 60");
+		GameObject scoreRing = PutRing("SRingPool");
 		Play("wait 1");
-		Assert.Equal(string.Format("Score: {0:f2}", bird.transform.position.x - SpawnX + 10), Text("Score"));
+		scoreRing.transform.position = new Vector3(0, -100);
+		Play("wait 1");
+		scoreRing.transform.position = bird.transform.position;
+		Play("wait 1");
+		Assert.Equal(8.2f, Pooled("RingTextPool").Single(t => t.activeSelf).transform.localScale.x, 0.01);
+		Assert.Equal(string.Format("Score: {0:f2}", bird.transform.position.x - SpawnX + 30), Text("Score"));
 	}
 
 	[Fact]

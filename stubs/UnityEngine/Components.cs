@@ -3,7 +3,7 @@ using BigGustave;
 
 namespace UnityEngine
 {
-	public enum ForceMode
+	public enum ForceMode2D
 	{
 		Force,
 		Impulse
@@ -18,9 +18,9 @@ namespace UnityEngine
 		public float angularVelocity;
 		internal Vector2 force;
 
-		public void AddForce(Vector2 force, ForceMode mode)
+		public void AddForce(Vector2 force, ForceMode2D mode)
 		{
-			if(mode == ForceMode.Impulse)
+			if(mode == ForceMode2D.Impulse)
 			{
 				velocity += force;
 			}
