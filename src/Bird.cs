@@ -54,14 +54,14 @@ public class Bird : MonoBehaviour
 	{
 		// SlowDown one second later pushes back with speedBoostAmount-1, so one unit of the boost
 		// remains.
-		rigidbody2D.AddForce((direction) * speedBoostAmount, ForceMode2D.Impulse);
+		rigidbody2D.AddForce(direction * speedBoostAmount, ForceMode2D.Impulse);
 		speedBoostDir = direction;
 		Invoke("SlowDown",1);
 	}
 
 	void SlowDown()
 	{
-		rigidbody2D.AddForce((speedBoostDir) * (speedBoostAmount-1) * -1.0f, ForceMode2D.Impulse);
+		rigidbody2D.AddForce(speedBoostDir * (speedBoostAmount-1) * -1.0f, ForceMode2D.Impulse);
 	}
 		
 	public void EnableJetpack()

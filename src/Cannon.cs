@@ -33,7 +33,7 @@ public class Cannon : MonoBehaviour {
 		bird.transform.rotation = birdSpawn.transform.rotation;
 		bird.transform.position = birdSpawn.transform.position;
 		bird.SetActive(true);
-		bird.rigidbody2D.AddForce((Vector2)((birdSpawn.transform.position-cannonBase.transform.position).normalized * power), ForceMode2D.Impulse);
+		bird.rigidbody2D.AddForce((birdSpawn.transform.position-cannonBase.transform.position).normalized * power, ForceMode2D.Impulse);
 
 		bird.GetComponent<Bird>().EnableJetpack();
 		// Set before the Game coroutines start, since each loops only while IsActiveBird is true.
